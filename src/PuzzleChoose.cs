@@ -70,7 +70,6 @@ private void InitializeComponent()
 	// 
 	// btnOK
 	// 
-	this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 	this.btnOK.Location = new System.Drawing.Point(472, 24);
 	this.btnOK.Name = "btnOK";
 	this.btnOK.Size = new System.Drawing.Size(88, 23);
@@ -171,8 +170,8 @@ private void btnOK_Click(object sender, EventArgs e)
 		MessageBox.Show("You must select a puzzle!", 
 		    "Select a puzzle to play",
 		    MessageBoxButtons.OK, MessageBoxIcon.Error);
-		// Resetting DialogResult keeps the dialog open, since the OK button would otherwise close
-		// it.
+		// None keeps the dialog open: the OK button has no DialogResult of its own, as Mono closes a
+		// dialog once it is set, even when it is reset; it is set below, when a puzzle is chosen.
 		this.DialogResult = DialogResult.None;
 		return;
 	}
