@@ -178,6 +178,7 @@ public class Unscramble: Form, IVersioned {
 		// 
 		this.miHelpAbout.Index = 0;
 		this.miHelpAbout.Text = "About Unscramble...";
+		this.miHelpAbout.Click += new System.EventHandler(this.miHelpAbout_Click);
 		// 
 		// btnNew
 		// 
@@ -272,6 +273,13 @@ public class Unscramble: Form, IVersioned {
 			return;
 
 		this.Close();
+	}
+
+	/**
+	 * Show what the program is, with its version control system tag.
+	 */
+	private void miHelpAbout_Click(object sender, EventArgs e) {
+		MessageBox.Show("Unscramble, a sliding-picture puzzle.\n\n" + VCSTag, "About Unscramble", MessageBoxButtons.OK, MessageBoxIcon.Information);
 	}
 
 	/**
