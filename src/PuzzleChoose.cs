@@ -123,15 +123,18 @@ private void btnRefresh_Click(object sender, EventArgs e)
 	try {
 		// Service must be set before the form loads; otherwise this call throws and the error box
 		// is shown.
-		images = svc.ListImages();
-		Image[] viewimg = new Image[images.Length];
+		// Kept apart from images until every thumbnail is in, so a failed download leaves images
+		// matching the items still shown.
+		SCImageData[] listed = svc.ListImages();
+		Image[] viewimg = new Image[listed.Length];
 		ImageList list = new ImageList();
-		for(int i = 0; i < images.Length; i++) {
-			byte[] data = svc.GetImageThumbnail(images[i].id);
+		for(int i = 0; i < listed.Length; i++) {
+			byte[] data = svc.GetImageThumbnail(listed[i].id);
 			// Each thumbnail stream is closed as soon as it is used; the outer Bitmap copy keeps
-			// the image valid after the stream is gone.
+			// the image valid after the stream and the decoded Bitmap are gone.
 			str = new MemoryStream(data, false);
-			viewimg[i] = new Bitmap(new Bitmap(str));
+			using(Bitmap decoded = new Bitmap(str))
+				viewimg[i] = new Bitmap(decoded);
 			str.Close();
 			// Clearing the reference stops the finally block from closing an already closed
 			// stream.
@@ -141,6 +144,7 @@ private void btnRefresh_Click(object sender, EventArgs e)
 		lvPuzzles.BeginUpdate();
 		// EndUpdate runs only if BeginUpdate did, so a failed download leaves the list untouched.
 		started = true;	
+		images = listed;
 		lvPuzzles.LargeImageList = list;
 		lvPuzzles.SmallImageList = null;
 		lvPuzzles.Items.Clear();

@@ -397,8 +397,9 @@ public class Unscramble: Form, IVersioned {
 					contents = svc.GetImageFragment(imagedata.id, x, y);
 					memstr = new MemoryStream(contents, false);
 					// The outer Bitmap copies the decoded image so the copy no longer depends on
-					// the MemoryStream, which is closed right after.
-					imageq[y, x] = new Bitmap(new Bitmap(memstr));
+					// the MemoryStream, which is closed right after, or on the decoded Bitmap.
+					using(Bitmap decoded = new Bitmap(memstr))
+						imageq[y, x] = new Bitmap(decoded);
 					memstr.Close();
 					// Cleared so the finally block only closes a stream left open by an exception
 					// part-way through the download loop.
@@ -466,6 +467,7 @@ public class Unscramble: Form, IVersioned {
 					// Each box is removed from the panel as well as dropped from the array, or old
 					// pieces would stay on screen under the new ones.
 					this.pnlPuzzle.Controls.Remove(boxen[j, i]);
+					boxen[j, i].Dispose();
 					boxen[j, i] = null;
 				}
 		boxen = null;
