@@ -75,8 +75,8 @@ public SCPuzzle Puzzle { get {
 	puzzle = value;
 	// Setting Puzzle both fills the grid size from the image and fetches its table at once, so
 	// Service must be set before Puzzle.
-	Rows = (int)puzzle.Image.Image.Rows;
-	Columns = (int)puzzle.Image.Image.Columns;
+	Rows = puzzle.Image.Image.Rows;
+	Columns = puzzle.Image.Image.Columns;
 	btnRetrieve_Click(this, null);
 } }
 

@@ -331,7 +331,7 @@ public class Unscramble: Form, IVersioned {
 			BuildPuzzle();
 			// The scramble count grows with the board: rows * cols * 3 + 1, so a 4x4 board gets 49
 			// scrambling steps.
-			puzzle.Scramble((int)puzzle.Image.Image.Rows * (int)puzzle.Image.Image.Columns * 3 + 1);
+			puzzle.Scramble(puzzle.Image.Image.Rows * puzzle.Image.Image.Columns * 3 + 1);
 			lblMoves.Text = "No moves";
 
 			// Old boxes must go before resizing and display, since the new picture may have a
